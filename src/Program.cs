@@ -18,10 +18,11 @@ namespace MainProc
                 {
                     // LastEye starts at DateTime.MinValue, so before any gaze sample every message
                     // gets "null".
-                    if (DateTime.Now.Subtract(TobiiEyeIntegration.LastEye).TotalMilliseconds < 500)
-                        socket.Send($"{TobiiEyeIntegration.EyeX},{TobiiEyeIntegration.EyeY}");
-                    else
-                        socket.Send($"null");
+                    lock (TobiiEyeIntegration.PrevXs)
+                        if (DateTime.Now.Subtract(TobiiEyeIntegration.LastEye).TotalMilliseconds < 500)
+                            socket.Send($"{TobiiEyeIntegration.EyeX},{TobiiEyeIntegration.EyeY}");
+                        else
+                            socket.Send($"null");
                 };
             });
             // Blocks until Enter so the server keeps running.

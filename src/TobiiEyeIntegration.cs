@@ -33,11 +33,14 @@ namespace MainProc
                     PrevXs.RemoveAt(0);
                     PrevYs.RemoveAt(0);
                 }
-                // Integer cast truncates: samples 100 and 103 average 101.5, reported as 101.
-                EyeX = (int)(PrevXs.Average());
-                EyeY = (int)(PrevYs.Average());
-                // Stamped last so readers see the freshness of this average.
-                LastEye = DateTime.Now;
+                lock (PrevXs)
+                {
+                    // Integer cast truncates: samples 100 and 103 average 101.5, reported as 101.
+                    EyeX = (int)(PrevXs.Average());
+                    EyeY = (int)(PrevYs.Average());
+                    // Stamped last so readers see the freshness of this average.
+                    LastEye = DateTime.Now;
+                }
 
             };
         }

@@ -1,8 +1,4 @@
 // Stand-in for the eye tracker's EyeX engine: each "x,y" line appended to the file EYEX_GAZE names is a sample.
-using System;
-using System.IO;
-using System.Threading.Tasks;
-
 namespace Tobii.EyeX.Framework
 {
     public enum GazePointDataMode { Unfiltered }

@@ -1,9 +1,7 @@
-// Stand-in for the Fleck package, which no registry here serves.
-using System;
+// Stand-in for Fleck, which no registry here serves.
 using System.Net;
 using System.Net.WebSockets;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace Fleck;
 
