@@ -22,7 +22,7 @@ namespace MainProc
                         if (DateTime.Now.Subtract(TobiiEyeIntegration.LastEye).TotalMilliseconds < 500)
                             socket.Send($"{TobiiEyeIntegration.EyeX},{TobiiEyeIntegration.EyeY}");
                         else
-                            socket.Send($"null");
+                            socket.Send("null");
                 };
             });
             // Blocks until Enter so the server keeps running.
