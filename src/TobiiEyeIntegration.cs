@@ -36,8 +36,8 @@ namespace MainProc
                 lock (PrevXs)
                 {
                     // Integer cast truncates: samples 100 and 103 average 101.5, reported as 101.
-                    EyeX = (int)(PrevXs.Average());
-                    EyeY = (int)(PrevYs.Average());
+                    EyeX = (int)PrevXs.Average();
+                    EyeY = (int)PrevYs.Average();
                     // Stamped last so readers see the freshness of this average.
                     LastEye = DateTime.Now;
                 }
